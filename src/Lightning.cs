@@ -786,7 +786,8 @@ public class Lightning : MonoBehaviour
 					show_rate = true;
 					while (show_rate) yield return new WaitForFixedUpdate ();
 				}
-				PlayerPrefs.SetInt ("Rate", rate - 1);
+				else
+					PlayerPrefs.SetInt ("Rate", rate - 1);
 				Score ();
 			}
 			else if (rate > 0)
