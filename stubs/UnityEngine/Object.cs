@@ -270,10 +270,6 @@ namespace UnityEngine
 				return new Vector3 (v.x * s.x, v.y * s.y, v.z * s.z);
 			return new Vector3 (s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		internal override Component Clone ()
-		{
-			throw new System.InvalidOperationException ("a transform is copied with its object");
-		}
 	}
 
 	public class Behaviour : Component
