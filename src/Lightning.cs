@@ -645,7 +645,7 @@ public class Lightning : MonoBehaviour
 			{
 				t = ((GameObject) Instantiate (Tesla)).transform;
 				t.parent = parent;
-				index = Random.Range (2, vertices.Length);
+				index = Random.Range (1, vertices.Length / 2) * 2;
 				pos = vertices [index] + (vertices [index - 2] - vertices [index]).normalized * Random.Range (0, (vertices [index - 2] - vertices [index]).magnitude);
 				t.localPosition = pos; 
 			}
@@ -665,7 +665,7 @@ public class Lightning : MonoBehaviour
 			{
 				t = ((GameObject) Instantiate (Gangnam_style)).transform;
 				t.parent = parent;
-				index = Random.Range (2, vertices.Length);
+				index = Random.Range (1, vertices.Length / 2) * 2;
 				t.localPosition = vertices [index] + (vertices [index - 2] - vertices [index]).normalized * Random.Range (0, (vertices [index - 2] - vertices [index]).magnitude);
 				t.GetComponent <Animator> ().Play ("GangnamStyle1");
 			}
@@ -673,7 +673,7 @@ public class Lightning : MonoBehaviour
 			{
 				t = ((GameObject) Instantiate (Dinosaur)).transform;
 				t.parent = parent;
-				index = Random.Range (2, vertices.Length);
+				index = Random.Range (1, vertices.Length / 2) * 2;
 				t.localPosition = vertices [index] + (vertices [index - 2] - vertices [index]).normalized * Random.Range (0, (vertices [index - 2] - vertices [index]).magnitude);
 			}
 			else if (speed_level > 3 && Random.value < 0.1f)
@@ -754,9 +754,11 @@ public class Lightning : MonoBehaviour
 		Vector3 speed = speed_move * Time.fixedDeltaTime / 2;
 		cloud_main.FindChild ("Rain").particleSystem.Stop ();
 		combo = 0;
+		is_tornado = false;
 		Tornado_indicator_update ();
 		tornado_indicator.parent.gameObject.SetActive (false);
 		flash.gameObject.SetActive (false);
+		speedup.gameObject.SetActive (false);
 		banner.GetComponent <AdmobVNTIS> ().hideBanner ();
 		if (lightning != null)
 			Destroy (lightning.gameObject);
@@ -773,7 +775,7 @@ public class Lightning : MonoBehaviour
 		else
 		{
 			game = false;
-			if (rounds == 2)
+			if (rounds >= 2)
 			{
 				rounds = 0;
 				interstitial_banner.GetComponent <AdmobVNTIS_Interstitial> ().showInterstitial ();
@@ -823,6 +825,11 @@ public class Lightning : MonoBehaviour
 					energy = 0;
 					energy_text.color = Color.grey;
 					StopAllCoroutines ();
+					if (show_help)
+					{
+						show_help = false;
+						Destroy (help.parent.gameObject);
+					}
 					StartCoroutine (Stop (true, false));
 				}
 				else

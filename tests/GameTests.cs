@@ -193,6 +193,7 @@ public class GameTests : IDisposable
 	[Fact]
 	public void The_terrain_scrolls_and_renews_and_the_game_speeds_up_at_500_meters ()
 	{
+		Open (1, "HelpMeters3000", "HelpCombo5", "HelpScore500", "HelpTornado");
 		game.speed_terrain = 100;
 		game.energy_decrease_time = 1000;
 		Play ();
@@ -210,6 +211,32 @@ public class GameTests : IDisposable
 		Assert.True (Meters > 500);
 		Assert.Equal (1, Field<int> (game, "speed_level"));
 		Assert.NotNull (GameObject.Find ("game_help/Meters500"));
+
+		// Past speed level 2, a Tesla, a dancer or a dinosaur stands on the ground, not at the terrain's depth.
+		Engine.Run (3);
+		Press ("Continue");
+		for (int i = 0; i < 2; i++)
+		{
+			Engine.Run (0.7f);
+			Clear_field ();
+			for (int j = 0; j < 5; j++)
+				Under_cloud (game.objects_forest [0]);
+			Tap ();
+		}
+		Engine.Run (8);
+		Assert.Equal (3, Field<int> (game, "speed_level"));
+		int placed = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			Engine.Run (1);
+			foreach (GameObject go in Engine.objects)
+				if (go.activeInHierarchy && (go.tag == "Tesla" || go.tag == "GangnamStyle" || go.tag == "Dinosaur"))
+				{
+					placed++;
+					Assert.True (go.transform.position.y > game.terrain_min_height - 1, go.name + " at " + go.transform.position.y);
+				}
+		}
+		Assert.True (placed > 0);
 	}
 
 	[Fact]
@@ -278,6 +305,25 @@ public class GameTests : IDisposable
 		Assert.Equal (Meters.ToString ("0.0 m"), Text ("MenuResults/Distance"));
 		Assert.Equal (meters.ToString ("0.0 m"), Text ("MenuResults/BestDistance"));
 		Assert.Contains ("Ad: interstitial shown", output.ToString ());
+
+		// A strike that brings a help and a speed-up and empties the cloud still ends on the results, banners gone.
+		game.energy_decrease_time = 1000;
+		Click ("MenuResults/Play");
+		for (int i = 0; i < 8; i++)
+		{
+			Engine.Run (0.7f);
+			Clear_field ();
+			Tap ();
+		}
+		Engine.Run (0.7f);
+		Clear_field ();
+		for (int i = 0; i < 5; i++)
+			Under_cloud (game.objects_forest [0]);
+		Tap ();
+		Engine.Run (5);
+		Assert.Equal ("150", Text ("MenuResults/Score"));
+		Assert.Null (GameObject.Find ("game_help"));
+		Assert.Null (GameObject.Find ("Location/SpeedUp"));
 	}
 
 	[Fact]
