@@ -40,7 +40,7 @@ public class Day : MonoBehaviour {
 	{
 		_transform = transform;
 		sun = transform.FindChild ("Sun");
-		day_light = (Light)transform.FindChild ("Light").light;
+		day_light = transform.FindChild ("Light").light;
 		day_light_transform = day_light.transform;
 		moon = transform.FindChild ("Moon");
 		rotate_center = transform.FindChild ("RotateCenter");

@@ -275,7 +275,7 @@ public class Lightning : MonoBehaviour
 							//Destroyable object
 							destroyed_objects++;
 							score += (value * combo);
-							energy -= 3 + (int) (value / (2 * combo));
+							energy -= 3 + value / (2 * combo);
 						}
 						else
 							//Bonus
@@ -921,7 +921,7 @@ public class Lightning : MonoBehaviour
 	{
 		bool show_achivments = false;
 		//Score
-		Social.ReportScore ((int) score, "LEADERBOARD_SCORE_ID", (bool success) => {});
+		Social.ReportScore (score, "LEADERBOARD_SCORE_ID", (bool success) => {});
 		//Distance
 		Social.ReportScore ((long) meters * 10, "LEADERBOARD_DISTANCE_ID", (bool success) => {});
 		//Score 30000
@@ -929,7 +929,7 @@ public class Lightning : MonoBehaviour
 			Social.ReportProgress ("ACHIEVEMENT_SCORE_30000_ID", 100, (bool success) => {if (success) 
 			{if (! show_achivments){show_achivments = true; ((GooglePlayGames.PlayGamesPlatform) Social.Active).ShowAchievementsUI ();}}});
 		//Score another
-		((GooglePlayGames.PlayGamesPlatform) Social.Active).IncrementAchievement ("ACHIEVEMENT_SCORE_TOTAL_ID", (int) score / 20, (bool success) => {});
+		((GooglePlayGames.PlayGamesPlatform) Social.Active).IncrementAchievement ("ACHIEVEMENT_SCORE_TOTAL_ID", score / 20, (bool success) => {});
 
 		//Destroyed 100
 		if (destroyed_objects >= 100)
