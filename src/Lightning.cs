@@ -544,14 +544,14 @@ public class Lightning : MonoBehaviour
 			default: objects = objects_forest; break;
 		}
 		List <float> widths = new List <float> ();
-		float meters = terrain_width;
-		while (meters > 0)
+		float width_left = terrain_width;
+		while (width_left > 0)
 		{
 			float step_meters = Random.Range (30f, 50f);
 			widths.Add (step_meters);
-			meters -= step_meters;
+			width_left -= step_meters;
 		}
-		widths [widths.Count - 1] += meters;
+		widths [widths.Count - 1] += width_left;
 		if (widths [widths.Count - 1] < 5)
 		{
 			widths [widths.Count - 2] += widths [widths.Count - 1];
