@@ -534,9 +534,8 @@ public class Lightning : MonoBehaviour
 			mesh_filter.sharedMesh = mesh;
 			mesh_filter_ground.sharedMesh = mesh_ground;
 		}
-		int rand = Random.Range (0, 3);
 		GameObject[] objects;
-		switch (rand)
+		switch (Random.Range (0, 3))
 		{
 			case 0: objects = objects_forest; mesh_filter_ground.renderer.material = material_grass; break;
 			case 1: objects = objects_city; mesh_filter_ground.renderer.material = material_stone; break;
